@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class JoysticAxis : MonoBehaviour {
+
+	/// <summary>
+	/// Read by InputCtrl.AxisX/AxisY when no arrow key is held.
+	/// </summary>
+	public static int AxisX = 0;
+	public static int AxisY = 0;
+
+	public JoysticAxis () {
+		
+	}
+}
