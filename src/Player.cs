@@ -1,7 +1,5 @@
-using Game.Common;
 using Specials;
 using UnityEngine;
-using Game.PlayerData;
 using Game.Achivements;
 
 public class Player : MonoBehaviour

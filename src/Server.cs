@@ -176,8 +176,8 @@ public class Server
 			});
 		}
 
-		rateFriends.Sort((TournamentUser a, TournamentUser b) => { return a.Score.CompareTo(b.Score); });
-		scoreFriends.Sort((TournamentUser a, TournamentUser b) => { return a.Score.CompareTo(b.Score); });
+		rateFriends.Sort((TournamentUser a, TournamentUser b) => { return b.Score.CompareTo(a.Score); });
+		scoreFriends.Sort((TournamentUser a, TournamentUser b) => { return b.Score.CompareTo(a.Score); });
 
 		Game.Data.Tournament.RateFriends = rateFriends.ToArray();
 		Game.Data.Tournament.ScoreFriends = scoreFriends.ToArray();

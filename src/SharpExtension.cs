@@ -77,7 +77,7 @@ public static class SharpExtension {
 	/// <summary>
 	/// Unlike ToInt, this overload throws on a null hash.
 	/// </summary>
-	public static string ToStr(this Hashtable hash, string key, string defaultValue) {
+	public static string ToStr(this Hashtable hash, string key, string defaultValue = "") {
 		if( hash.ContainsKey(key) ) return hash[key].ToStr(defaultValue);
 		return defaultValue; 
 	}

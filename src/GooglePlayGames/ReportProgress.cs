@@ -3,7 +3,6 @@ namespace GooglePlayGames
     using System;
     using GooglePlayGames.BasicApi;
     using GooglePlayGames.Native.PInvoke;
-    using UnityEngine.SocialPlatforms;
 
     /// <summary>
     /// Progress is passed as a double; the callback receives a bool outcome.

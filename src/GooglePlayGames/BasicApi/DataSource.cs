@@ -1,13 +1,7 @@
 namespace GooglePlayGames.BasicApi
 {
     using System;
-    using GooglePlayGames.BasicApi.Events;
-    using GooglePlayGames.BasicApi.Multiplayer;
-    using GooglePlayGames.BasicApi.SavedGame;
-    using GooglePlayGames.OurUtils;
     using UnityEngine;
-    using UnityEngine.SocialPlatforms;
-    using UnityEngine.SocialPlatforms.Impl;
     
     /// <summary>
     /// Enum for data source.
