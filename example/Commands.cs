@@ -86,13 +86,6 @@ public class Commands
 					frames = Math.Max(1, (int)Math.Round(seconds / FrameTime));
 				}
 				break;
-			case "cheat":
-				Game.Data.User.Money += 10000;
-				break;
-			case "dbg":
-				var pl = Battle.Instance.Player;
-				_out.WriteLine("ts " + Time.timeScale + " t " + Time.time + " dt " + Time.deltaTime + " gt " + Battle.GameTime + " root " + pl.RootTransform.localPosition + " ms " + pl.MoveSpeed + " stun " + pl.StunTime + " stay " + pl.IsStay);
-				break;
 			case "look":
 			case "quit":
 				break;
@@ -184,6 +177,13 @@ public class Commands
 		if (particles != null)
 		{
 			sb.Append(" particles");
+		}
+		foreach (var audio in t.GetComponents<AudioSource>())
+		{
+			if (audio.isPlaying || audio.mute || audio.volume == 0)
+			{
+				sb.Append(" audio" + (audio.isPlaying ? " playing " + (audio.clip == null ? "effect" : audio.clip.name) : "") + (audio.mute || audio.volume == 0 ? " muted" : ""));
+			}
 		}
 		if (sb.Length > 0)
 		{

@@ -89,7 +89,7 @@ public static class SceneBuilder
 		CharacterPrefabs();
 
 		// The UI and its screens; every screen starts hidden, UISystem shows the start screen.
-		var root = Go("UI Root", null);
+		var root = Go("UISystem", null);
 		var ui = Add<UISystem>(root);
 		ui.HardBackEventObject = root;
 		ui.HardBackEventFunc = "Quit";
@@ -215,7 +215,7 @@ public static class SceneBuilder
 		box.Icons = new GameObject[3];
 		for (var i = 0; i < box.Icons.Length; i++)
 		{
-			box.Icons[i] = Sprite(box, "Icon" + i, "icon_" + i, -250, 200).gameObject;
+			box.Icons[i] = Sprite(box, "Icon" + i, "icon_" + i, -250, 200, false).gameObject;
 		}
 		var buttons = Go("Buttons", box, 0, -150);
 		box.ButtonGrid = Add<AUIGrid>(buttons);

@@ -121,6 +121,12 @@ public class ASound : MonoBehaviour
 
 	public void Update()
 	{
+		// After StopMusic the music ends once its fade time has passed.
+		if (!_volimePlay && MusicSource.isPlaying && Time.time >= _volumeMusicST + _volumeMusicDT)
+			MusicSource.Stop();
+
+		if (_volimePlay && Time.time >= _nextMusic)
+			PlayNextMusic();
 	}
 }
 

@@ -32,6 +32,8 @@ public class GameScreen : BaseScreen
 
 		PapperCooldown.fillAmount = 0;
 		SpecialCooldown.fillAmount = 0;
+		// Normal speed before the restart, so the tutorial's first hint can stop time again.
+		Time.timeScale = 1;
 		Battle.Instance.Restart();
 
 		if (Battle.Instance.IsSingle)
@@ -69,9 +71,7 @@ public class GameScreen : BaseScreen
 
 	private void OnLoaded()
 	{
-		// The time scale is forced back to 1 and the lock overlay hidden, so a restarted battle
-		// runs at normal speed.
-		Time.timeScale = 1;
+		// The lock overlay is hidden.
 		LockGame.SetActive(false);
 		Battle.Instance.ApplyData(Battle.Instance.Player);
 

@@ -50,7 +50,7 @@ public class UIControlsShower : MonoBehaviour {
 				}
 			}
 
-			if (_disable <= _time) _time = -2;
+			if (_disable < _time) _time = -2;
 		}
 
 		// -1 becomes 0 here, so counting starts on the following frame.

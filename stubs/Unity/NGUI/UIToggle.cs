@@ -8,6 +8,7 @@ public class UIToggle : MonoBehaviour
 	public int group;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 	private bool _value;
+	private bool _started;
 
 	public bool value
 	{
@@ -17,8 +18,10 @@ public class UIToggle : MonoBehaviour
 		}
 		set
 		{
-			if (_value == value)
+			// Before its Start a toggle only stores the value, without telling its listeners.
+			if (!_started || _value == value)
 			{
+				_value = value;
 				return;
 			}
 			if (value && group != 0)
@@ -34,5 +37,10 @@ public class UIToggle : MonoBehaviour
 			_value = value;
 			EventDelegate.Execute(onChange);
 		}
+	}
+
+	void Start()
+	{
+		_started = true;
 	}
 }

@@ -1,0 +1,36 @@
+using System.IO;
+using UnityEngine;
+
+// The start's scene on fresh saved data, played by typed commands as a player would.
+public class Play
+{
+	public readonly StringWriter Out = new StringWriter();
+	public readonly Commands Commands;
+
+	public Play(string server = null, string prefs = null)
+	{
+		SceneRunner.Clear();
+		PlayerPrefs.Folder = prefs ?? NewFolder();
+		Random.InitState(1);
+		// A new run starts with the name the game gives, whatever an earlier test set.
+		Game.Data.User.Name = "Player";
+		SceneBuilder.Build(server);
+		Commands = new Commands(Out);
+	}
+
+	public static string NewFolder()
+	{
+		return Directory.CreateTempSubdirectory("game").FullName;
+	}
+
+	// Runs the lines and returns what they printed.
+	public string Run(params string[] lines)
+	{
+		Out.GetStringBuilder().Clear();
+		foreach (var line in lines)
+		{
+			Commands.Run(line);
+		}
+		return Out.ToString();
+	}
+}
