@@ -124,10 +124,12 @@ public class GameTests
 	public void TutorialStopsTimeUntilTheHintedMoveAndEndsAfterSecondPuddle()
 	{
 		var p = Game(false);
-		p.Run("send Battle StartSingleGame");
-		var look = Step(p);
+		var look = p.Run("send Battle StartSingleGame", "look");
 		Assert.Equal(0f, Time.timeScale);
 		Assert.Equal(Field(look), Field(p.Run("wait 5", "look")));
+		Assert.Contains("HandRight (-130, -130) sprite hand", look);
+		look = Step(p);
+		Assert.Equal(0f, Time.timeScale);
 		Assert.Matches("Hand(Left|Right) .* sprite hand", look);
 		Assert.Contains("SingleScore (0, 450) label \"2\"", Step(p));
 		Taps = 0;

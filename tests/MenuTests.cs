@@ -3,7 +3,6 @@ using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Game.Achivements;
@@ -23,15 +22,6 @@ public class MenuTests
 		{
 			Message = message;
 		}
-	}
-
-	static int FreePort()
-	{
-		var l = new TcpListener(IPAddress.Loopback, 0);
-		l.Start();
-		var port = ((IPEndPoint)l.LocalEndpoint).Port;
-		l.Stop();
-		return port;
 	}
 
 	// A prefs folder holding the given saved values (key, value pairs).
@@ -99,9 +89,8 @@ public class MenuTests
 	static GameServer.Host Server(out string url)
 	{
 		var host = new GameServer.Host();
-		var port = FreePort();
-		host.Start(port);
-		url = "http://127.0.0.1:" + port + "/";
+		url = Play.NoServer();
+		host.Start(new Uri(url).Port);
 		return host;
 	}
 
@@ -263,7 +252,7 @@ public class MenuTests
 	[Fact]
 	public void FailedRequestReachesErrorReceiverAndGameGoesOn()
 	{
-		var play = new Play("http://127.0.0.1:" + FreePort() + "/");
+		var play = new Play();
 		var receiver = new GameObject("Receiver").AddComponent<ErrorReceiver>();
 		HttpRequestMaster.Instance.Reciever = receiver.gameObject;
 		HttpRequestMaster.Instance.function = "OnError";

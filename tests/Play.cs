@@ -1,4 +1,6 @@
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using UnityEngine;
 
 // The start's scene on fresh saved data, played by typed commands as a player would.
@@ -14,8 +16,18 @@ public class Play
 		Random.InitState(1);
 		// A new run starts with the name the game gives, whatever an earlier test set.
 		Game.Data.User.Name = "Player";
-		SceneBuilder.Build(server);
+		// Without a server the requests go to a closed port on this machine and fail.
+		SceneBuilder.Build(server ?? NoServer());
 		Commands = new Commands(Out);
+	}
+
+	public static string NoServer()
+	{
+		var listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+		listener.Stop();
+		return "http://127.0.0.1:" + port + "/";
 	}
 
 	public static string NewFolder()

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
 using System.Threading;
@@ -27,7 +26,7 @@ public class MessageRecorder : MonoBehaviour
 sealed class CannedServer : IDisposable
 {
 	readonly HttpListener _l = new HttpListener();
-	public readonly string Url = "http://127.0.0.1:" + RuleKit.FreePort() + "/";
+	public readonly string Url = Play.NoServer();
 
 	public CannedServer(string answer)
 	{
@@ -60,15 +59,6 @@ static class RuleKit
 		PlayerPrefs.Folder = Path.Combine(Path.GetTempPath(), "gt" + Guid.NewGuid().ToString("N"));
 		UnityEngine.Random.InitState(1);
 		MessageRecorder.Got.Clear();
-	}
-
-	public static int FreePort()
-	{
-		var t = new TcpListener(IPAddress.Loopback, 0);
-		t.Start();
-		int port = ((IPEndPoint)t.LocalEndpoint).Port;
-		t.Stop();
-		return port;
 	}
 
 	public static string Capture(Action a)
@@ -217,7 +207,7 @@ public class RuleTests
 		RuleKit.Fresh();
 		using (var server = new CannedServer(answer ?? ""))
 		{
-			RuleKit.Http(answer == null ? "http://127.0.0.1:" + RuleKit.FreePort() + "/" : server.Url);
+			RuleKit.Http(answer == null ? Play.NoServer() : server.Url);
 			bool called = false;
 			HttpRequestMaster.Request("x", new Dictionary<string, object> { { "m", "M_GET_TOP" } }, h => called = true);
 			SceneRunner.Frame(1 / 30f);
