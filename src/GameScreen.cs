@@ -32,8 +32,6 @@ public class GameScreen : BaseScreen
 
 		PapperCooldown.fillAmount = 0;
 		SpecialCooldown.fillAmount = 0;
-		// Normal speed before the restart, so the tutorial's first hint can stop time again.
-		Time.timeScale = 1;
 		Battle.Instance.Restart();
 
 		if (Battle.Instance.IsSingle)

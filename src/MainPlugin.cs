@@ -15,6 +15,8 @@ public class BaseScreen : MonoBehaviour
 
     public virtual void Show()
     {
+		// Every screen starts at normal speed, whatever a tutorial hint stopped before.
+		Time.timeScale = 1;
     	gameObject.SetActive(true);
 		// Every entry must be assigned. Dependent objects follow the screen's visibility.
 		foreach(var go in DependentObjects)

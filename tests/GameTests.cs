@@ -123,6 +123,8 @@ public class GameTests
 	[Fact]
 	public void TutorialStopsTimeUntilTheHintedMoveAndEndsAfterSecondPuddle()
 	{
+		Game(false).Run("send Battle StartSingleGame", "key Escape");
+		Assert.Equal(1f, Time.timeScale);
 		var p = Game(false);
 		var look = p.Run("send Battle StartSingleGame", "look");
 		Assert.Equal(0f, Time.timeScale);
