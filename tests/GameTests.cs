@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Text.RegularExpressions;
 using Game.Data;
 using UnityEngine;
@@ -46,22 +45,6 @@ public class GameTests
 		return string.Join("\n", Regex.Matches(look, ".*/(Boxes|PlayerRoot|AiRoot)/.*"));
 	}
 
-	static string Logged(Action a)
-	{
-		var old = Console.Out;
-		var w = new StringWriter();
-		Console.SetOut(w);
-		try
-		{
-			a();
-		}
-		finally
-		{
-			Console.SetOut(old);
-		}
-		return w.ToString();
-	}
-
 	static Play Game(bool tutorialDone = true, int money = 0, int pepper = 0)
 	{
 		var p = new Play();
@@ -100,7 +83,7 @@ public class GameTests
 	{
 		var p = Game();
 		var look = "";
-		var ads = Logged(() =>
+		var ads = Play.Log(() =>
 		{
 			look = p.Run("send Battle StartSingleGame", "look");
 			Assert.Contains("screen GameScreen", look);
@@ -307,7 +290,7 @@ public class GameTests
 	{
 		var p = Game();
 		var look = "";
-		var log = Logged(() => look = p.Run("send Store OnClick", "send Gold4000 OnClick", "look"));
+		var log = Play.Log(() => look = p.Run("send Store OnClick", "send Gold4000 OnClick", "look"));
 		Assert.Contains("screen MoneyShop", look);
 		Assert.Contains("Gold1000/Price (150, 300) label \"0.99 USD\"", look);
 		Assert.Contains("4000.gold.coin declined: unpaid", log);

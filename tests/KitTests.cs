@@ -221,7 +221,7 @@ public class KitTests
 	public void Job25_Utilities_LogToolsIdsExtensionsSingletonAndPools()
 	{
 		RuleKit.Fresh();
-		Assert.Equal("a 1\n1, b\n", RuleKit.Capture(() => { ADebug.Log("a {0}", 1); ADebug.LogParams(1, "b"); }).Replace("\r", ""));
+		Assert.Equal("a 1\n1, b\n", Play.Log(() => { ADebug.Log("a {0}", 1); ADebug.LogParams(1, "b"); }).Replace("\r", ""));
 		var parent = Go("Parent");
 		Go("x", parent.transform);
 		Go("y", parent.transform);

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Specialized;
-using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text.RegularExpressions;
@@ -14,16 +13,6 @@ using Xunit;
 // Jobs 11-20 (menus, server, saved data, decor, sound, message box) played through the start's commands.
 public class MenuTests
 {
-	public class ErrorReceiver : MonoBehaviour
-	{
-		public string Message;
-
-		public void OnError(string message)
-		{
-			Message = message;
-		}
-	}
-
 	// A prefs folder holding the given saved values (key, value pairs).
 	static string Saved(params object[] kv)
 	{
@@ -75,15 +64,6 @@ public class MenuTests
 	{
 		Until(play, () => Battle.Instance.Player.IsStay);
 		Assert.Contains("screen LoseScreen", play.Run(Swipe(false), "wait 2", "look"));
-	}
-
-	static string Log(Action a)
-	{
-		var w = new StringWriter();
-		var old = Console.Out;
-		Console.SetOut(w);
-		try { a(); } finally { Console.SetOut(old); }
-		return w.ToString();
 	}
 
 	static GameServer.Host Server(out string url)
@@ -253,13 +233,14 @@ public class MenuTests
 	public void FailedRequestReachesErrorReceiverAndGameGoesOn()
 	{
 		var play = new Play();
-		var receiver = new GameObject("Receiver").AddComponent<ErrorReceiver>();
+		MessageRecorder.Got.Clear();
+		var receiver = new GameObject("Receiver").AddComponent<MessageRecorder>();
 		HttpRequestMaster.Instance.Reciever = receiver.gameObject;
 		HttpRequestMaster.Instance.function = "OnError";
 		play.Run("send Battle StartSingleGame");
 		Fall(play);
-		Until(play, () => receiver.Message != null);
-		Assert.StartsWith("Server return is NULL", receiver.Message);
+		Until(play, () => MessageRecorder.Got.Count > 0);
+		Assert.StartsWith("Server return is NULL", MessageRecorder.Got[0]);
 		Assert.Contains("screen GameScreen", play.Run("send LoseScreen OnNext", "look"));
 	}
 
@@ -300,7 +281,7 @@ public class MenuTests
 	public void Job15_AchievementCheckedAfterGameWithCountersKept()
 	{
 		var play = new Play(null, Saved("ach_GamesNotSpecial", 20, "ach_GamesContract", 3));
-		var log = Log(() =>
+		var log = Play.Log(() =>
 		{
 			play.Run("send Battle StartSingleGame");
 			Fall(play);

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -13,7 +14,7 @@ public class Play
 	{
 		SceneRunner.Clear();
 		PlayerPrefs.Folder = prefs ?? NewFolder();
-		Random.InitState(1);
+		UnityEngine.Random.InitState(1);
 		// A new run starts with the name the game gives, whatever an earlier test set.
 		Game.Data.User.Name = "Player";
 		// Without a server the requests go to a closed port on this machine and fail.
@@ -33,6 +34,23 @@ public class Play
 	public static string NewFolder()
 	{
 		return Directory.CreateTempSubdirectory("game").FullName;
+	}
+
+	// What the game printed to the console while a ran.
+	public static string Log(Action a)
+	{
+		var old = Console.Out;
+		var w = new StringWriter();
+		Console.SetOut(w);
+		try
+		{
+			a();
+		}
+		finally
+		{
+			Console.SetOut(old);
+		}
+		return w.ToString();
 	}
 
 	// Runs the lines and returns what they printed.

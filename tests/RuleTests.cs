@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Net;
 using System.Reflection;
 using System.Text;
@@ -56,19 +55,9 @@ static class RuleKit
 	public static void Fresh()
 	{
 		SceneRunner.Clear();
-		PlayerPrefs.Folder = Path.Combine(Path.GetTempPath(), "gt" + Guid.NewGuid().ToString("N"));
+		PlayerPrefs.Folder = Play.NewFolder();
 		UnityEngine.Random.InitState(1);
 		MessageRecorder.Got.Clear();
-	}
-
-	public static string Capture(Action a)
-	{
-		var old = Console.Out;
-		var w = new StringWriter();
-		Console.SetOut(w);
-		try { a(); }
-		finally { Console.SetOut(old); }
-		return w.ToString();
 	}
 
 	// A HttpRequestMaster aimed at url whose errors reach a MessageRecorder.
@@ -272,7 +261,7 @@ public class RuleTests
 		Assert.Empty(Tournament.ScoreFriends);
 		Assert.Empty(Tournament.RateFriends);
 
-		var log = RuleKit.Capture(() => GetTop("{\"winner\":{\"uid\":\"me\",\"uscore\":9}," + Tops + "}"));
+		var log = Play.Log(() => GetTop("{\"winner\":{\"uid\":\"me\",\"uscore\":9}," + Tops + "}"));
 		Assert.True(Tournament.IsWinner);
 		Assert.Equal("Me 1 9", Tournament.WinnerName + " " + Tournament.WinnerAvatar + " " + Tournament.WinnerRate);
 		Assert.Contains("ACHIEVEMENT_ARENA_CHAMPION_ID", log);
@@ -328,7 +317,7 @@ public class RuleTests
 		RuleKit.Fresh();
 		foreach (var f in new[] { "_unbeatableComplete", "_toughComplete" })
 			typeof(Achivement).GetField(f, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-		Func<int, string> check = s => { Achivement.Score = s; return RuleKit.Capture(Achivement.CheckAchievements); };
+		Func<int, string> check = s => { Achivement.Score = s; return Play.Log(Achivement.CheckAchievements); };
 		Achivement.GamesContract = Achivement.GamesNotSpecial = 0;
 		Achivement.UseJump = true;
 		Assert.DoesNotContain("ReportProgress", check(59));

@@ -103,9 +103,7 @@ namespace UnityEngine
 		public static void Activate()
 		{
 			Loading = false;
-			var comps = new List<Component>();
-			foreach (var go in All.ToArray())
-				if (go.InScene && go.activeInHierarchy) comps.AddRange(go._components);
+			var comps = ActiveComponents();
 			foreach (var c in comps)
 				if (!c._awake && Live(c))
 				{
