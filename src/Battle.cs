@@ -112,11 +112,11 @@ public class Battle : MonoBehaviour
     public void Restart(bool newCharacter) {
         if (newCharacter) {
             if (Player != null) {
-                Destroy(Player.gameObject);
+                DestroyImmediate(Player.gameObject);
             }
 
             if (AI != null) {
-                Destroy(AI.gameObject);
+                DestroyImmediate(AI.gameObject);
             }
 
             Player = AttachCharacter(User.Character, PlayerCharacter);

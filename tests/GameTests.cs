@@ -156,6 +156,16 @@ public class GameTests
 		Assert.Equal(money, User.Money);
 	}
 
+	[Fact]
+	public void NextGameAfterLeavingARunningOneStartsOnTheFirstBox()
+	{
+		var p = Game();
+		p.Run("send Battle StartSingleGame", "wait 0.5", "swipe up-right", "key Escape", "send Battle StartSingleGame");
+		Assert.Contains("/Body_tr (0, 0)", p.Run("look"));
+		Step(p);
+		Assert.Equal(1, Battle.Instance.Player.Score);
+	}
+
 	static Play Versus(string character = "Chili", int rate = 0)
 	{
 		var p = Game();
