@@ -43,6 +43,12 @@ public class Commands
 					_out.WriteLine("no object " + words[1]);
 					break;
 				}
+				var collider = target.GetComponent<Collider>();
+				if (collider != null && !collider.enabled)
+				{
+					_out.WriteLine("can't press " + words[1]);
+					break;
+				}
 				if (!Send(target, words[2], words.Length > 3 ? string.Join(" ", words, 3, words.Length - 3) : null))
 				{
 					_out.WriteLine("no method " + words[2] + " on " + words[1]);
@@ -101,7 +107,11 @@ public class Commands
 		{
 			Look();
 		}
-		return words[0] != "quit" && !_quit;
+		else if (words[0] == "quit")
+		{
+			Application.Quit();
+		}
+		return !_quit;
 	}
 
 	// A swipe (or a tap when delta is zero) on the battle, as NGUI reports it to BattleInput.

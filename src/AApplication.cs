@@ -15,7 +15,7 @@ public static class AApplication
 
         // A fresh candidate is built on every call, but it is only kept when no ID has been stored
         // yet.
-        var uuID = Application.systemLanguage + "-" + Application.platform + "-" + string.Format("{0:X}", Convert.ToInt32(ts)) + "-" + string.Format("{0:X}", Convert.ToInt32(Time.time * 1000000)) + "-" + string.Format("{0:X}", r.Next(1000000000));
+        var uuID = Application.systemLanguage + "-" + Application.platform + "-" + string.Format("{0:X}", Convert.ToInt32(ts)) + "-" + string.Format("{0:X}", Convert.ToInt64(Time.time * 1000000)) + "-" + string.Format("{0:X}", r.Next(1000000000));
 
         // Once saved, the stored ID is returned unchanged on every later call, including after
         // restarts.

@@ -31,6 +31,7 @@ public class ASound : MonoBehaviour
 
 	public void Start()
 	{
+		PlayDefaultMusic();
 	}
 
 	public static float PlayEffect(string name, float scale = 1)

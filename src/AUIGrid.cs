@@ -76,7 +76,7 @@ public class AUIGrid : MonoBehaviour
 			if(arrangement == Arrangement.Horizontal)
 				cx =  -(cnt / (float)(2)) * cellWidth + (cellWidth/2);
 			else
-				cy =  -(cnt / (float)(2)) * cellHeight + (cellHeight / 2);
+				cx =  (cnt / (float)(2)) * cellHeight - (cellHeight / 2);
 		}
 		
 		if(AnchorRight)

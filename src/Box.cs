@@ -144,7 +144,10 @@ public class Box : MonoBehaviour {
 
 	public void Reset()
 	{
-		
+		IsPuddle = false;
+		IsPuddleInvert = false;
+		IsPepper = false;
+		IsMoney = false;
 	}
 
 	public void SetReadyState()

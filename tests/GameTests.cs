@@ -47,8 +47,7 @@ public class GameTests
 
 	static Play Game(bool tutorialDone = true, int money = 0, int pepper = 0)
 	{
-		var p = new Play();
-		User.TutorialComplete = tutorialDone;
+		var p = new Play(null, tutorialDone ? Play.TutorialDone() : null);
 		User.Money = money;
 		User.Pepper = pepper;
 		return p;
@@ -63,9 +62,10 @@ public class GameTests
 	[Fact]
 	public void MainMenuShowsRecordsAndGreysPvPUntilTutorial()
 	{
-		var look = new Play().Run("look");
-		Assert.Contains("PvP (0, -150) label \"PvP\" sprite button color 0.5,0.5,0.5,1", look);
 		var p = new Play();
+		var look = p.Run("look");
+		Assert.Contains("PvP (0, -150) label \"PvP\" sprite button color 0.5,0.5,0.5,1", look);
+		Assert.StartsWith("can't press PvP\nscreen SinglePlayScreen\n", p.Run("send PvP OnClick", "look"));
 		User.BestScore = 12;
 		User.Money = 77;
 		User.Pepper = 5;
@@ -157,10 +157,19 @@ public class GameTests
 	}
 
 	[Fact]
-	public void NextGameAfterLeavingARunningOneStartsOnTheFirstBox()
+	public void NextGameAfterLeavingARunningOneStartsAfreshOnTheFirstBox()
 	{
 		var p = Game();
-		p.Run("send Battle StartSingleGame", "wait 0.5", "swipe up-right", "key Escape", "send Battle StartSingleGame");
+		p.Run("send Battle StartSingleGame", "wait 0.5", "swipe up-right");
+		foreach (var box in Battle.Instance.Pull.Items)
+		{
+			box.GetComponent<Box>().IsPepper = box.GetComponent<Box>().IsMoney = true;
+		}
+		p.Run("key Escape", "send Battle StartSingleGame");
+		for (var n = Battle.Line.Start; n != null; n = n.Next)
+		{
+			Assert.False(n.Object.IsPepper || n.Object.IsMoney && !n.Object.IsMove);
+		}
 		Assert.Contains("/Body_tr (0, 0)", p.Run("look"));
 		Step(p);
 		Assert.Equal(1, Battle.Instance.Player.Score);
@@ -256,6 +265,7 @@ public class GameTests
 		var p = Game();
 		p.Run("send Battle StartSingleGame");
 		Step(p);
+		int money = User.Money, pepper = User.Pepper;
 		var boxes = Ahead();
 		for (var i = 0; i < boxes.Count; i++)
 		{
@@ -266,8 +276,8 @@ public class GameTests
 		var coin = "/Money (" + Mathf.RoundToInt(boxes[0].transform.position.x) + ", " + Mathf.RoundToInt(boxes[0].transform.position.y) + ") sprite coin";
 		Assert.Contains(coin, p.Run("look"));
 		Assert.DoesNotContain(coin, Step(p));
-		Assert.Equal(1, User.Money);
-		Assert.Equal(1, User.Pepper);
+		Assert.Equal(money + 1, User.Money);
+		Assert.Equal(pepper + 1, User.Pepper);
 	}
 
 	[Fact]
@@ -321,26 +331,6 @@ public class GameTests
 		Assert.Equal(4000, User.Money);
 		Assert.Contains("MoneyWindow/Money (0, 0) label \"4000\"", p.Run("look"));
 		Assert.Contains("4000", new Play(null, PlayerPrefs.Folder).Run("look"));
-	}
-
-	[Fact]
-	public void VersusWinAddsRatingAndMoney()
-	{
-		var p = Versus(rate: 5);
-		User.Pepper = 50;
-		for (var i = 0; i < 150 && !Battle.Instance.AI.IsDead; i++)
-		{
-			p.Run("send Battle OnMoveSpeed");
-			Step(p);
-		}
-		Assert.True(Battle.Instance.AI.IsDead);
-		var look = p.Run("wait 1", "look");
-		var earned = Battle.Instance.Player.MoneyEarned;
-		Assert.Contains("WinName (-200, 250) label \"Player\"", look);
-		Assert.Contains("LoseName (200, 250) label \"" + Enemy.Name + "\"", look);
-		Assert.Contains("PlayerRate (0, 400) label \"Rating: +1\\n+[$]" + (10 + earned) + "\"", look);
-		Assert.Equal(6, User.Rate);
-		Assert.Equal(10 + earned, User.Money);
 	}
 
 	// Puts a character on the box of that index, the AI standing still.

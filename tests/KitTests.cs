@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Linq;
 using Assets.Scripts.UI;
 using UnityEngine;
 using Xunit;
@@ -76,6 +77,11 @@ public class KitTests
 		var grid = Go("Grid").AddComponent<AUIGrid>();
 		grid.IsCenter = true;
 		var cells = new[] { Go("c0", grid.transform), Go("hidden", grid.transform, false), Go("c1", grid.transform), Go("c2", grid.transform) };
+		var column = Go("Column").AddComponent<AUIGrid>();
+		column.arrangement = AUIGrid.Arrangement.Vertical;
+		column.IsCenter = true;
+		column.cellHeight = 50;
+		var rows = new[] { Go("r0", column.transform), Go("r1", column.transform), Go("r2", column.transform) };
 		var shower = Go("Shower").AddComponent<UIControlsShower>();
 		shower.Settings = new[] { new UIControlSettings { Control = Go("first"), Delay = 0.1f }, new UIControlSettings { Control = Go("second"), Delay = 0.5f } };
 		var platform = Go("Platform").AddComponent<UIPlatform>();
@@ -112,6 +118,7 @@ public class KitTests
 		Run(0.3f);
 
 		Assert.Equal(new[] { -200f, 0f, 200f }, new[] { cells[0].transform.localPosition.x, cells[2].transform.localPosition.x, cells[3].transform.localPosition.x });
+		Assert.Equal(new[] { 0f, 50f, 0f, 0f, 0f, -50f }, rows.SelectMany(r => new[] { r.transform.localPosition.x, r.transform.localPosition.y }));
 		Assert.True(shower.Settings[0].Control.activeSelf);
 		Assert.False(shower.Settings[1].Control.activeSelf);
 		Assert.True(platform.KeyCtrl[0].activeSelf);
@@ -236,7 +243,9 @@ public class KitTests
 		Assert.All(near, n => Assert.InRange(n, 7, 12));
 		Assert.Equal(3, new System.Collections.Generic.HashSet<int>(near).Count);
 
+		SceneRunner.Frame(3000);
 		var id = AApplication.GetUniqueID();
+		Assert.Equal(5, id.Split('-').Length);
 		PlayerPrefs.Folder = PlayerPrefs.Folder;
 		Assert.Equal(id, AApplication.GetUniqueID());
 		Assert.False(AApplication.IsTouch());

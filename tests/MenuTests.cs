@@ -126,7 +126,7 @@ public class MenuTests
 	{
 		var play = new Play();
 		var s = play.Run("send GameSettings Show", "toggle Music off", "toggle Rus on", "look");
-		Assert.Equal("ASound (0, 0) audio muted", Line(s, "ASound").Trim());
+		Assert.Matches("^ASound \\(0, 0\\) audio playing music_\\d muted$", Line(s, "ASound").Trim());
 		Assert.Contains("Eng (-150, 0) sprite checkbox toggle off", s);
 		Assert.Equal(0, PlayerPrefs.GetInt("music", 1));
 		Assert.Equal("Russian", PlayerPrefs.GetString("lng"));
@@ -147,6 +147,21 @@ public class MenuTests
 		Assert.Equal(0, ASound.Current.EffectSource.volume);
 		Assert.True(ASound.Current.EffectSource.mute && !ASound.Current.MusicSource.mute);
 		Assert.Contains("label \"Рекорд: 0\"", s);
+		Localization.language = "English";
+	}
+
+	[Fact]
+	public void QuitWritesTheLanguageAndQuestProgress()
+	{
+		var play = new Play(null, Saved("q_type", 1, "q_qwins", 2, "q_opentime", DateTime.Now.AddHours(-1), "q_expiresyime", DateTime.Now.AddHours(5)));
+		play.Run("send Battle StartSingleGame");
+		Fall(play);
+		play.Run("send GameSettings Show", "toggle Rus on");
+		Assert.False(play.Commands.Run("quit"));
+		var s = new Play(null, PlayerPrefs.Folder).Run("send GameSettings Show", "look");
+		Assert.Contains("Eng (-150, 0) sprite checkbox toggle off", s);
+		Assert.Contains("Rus (150, 0) sprite checkbox toggle on", s);
+		Assert.Equal(1, PlayerPrefs.GetInt("q_wins"));
 		Localization.language = "English";
 	}
 
@@ -178,7 +193,7 @@ public class MenuTests
 		{
 			host.Handle(new NameValueCollection { { "m", "M_SUBMIT_SCORE" }, { "uid", "ann" }, { "tid", Tournament.Id.ToString() }, { "uname", "QW5u" }, { "uavatar", "1" },
 				{ "ubestscore", "50" }, { "udailyscore", "50" }, { "urate", "5" }, { "udrate", "5" }, { "uwrate", "5" } });
-			var play = new Play(url);
+			var play = new Play(url, Play.TutorialDone());
 			play.Run("send Battle StartSingleGame");
 			Score(play, 2);
 			Answered(play, () => Fall(play));
@@ -251,8 +266,7 @@ public class MenuTests
 		var host = Server(out url);
 		try
 		{
-			var play = new Play(url);
-			User.TutorialComplete = true;
+			var play = new Play(url, Play.TutorialDone());
 			play.Run("send PvP OnClick", "send Battle StartMultiGame");
 			Score(play, 2);
 			var ai = Battle.Instance.AI;
@@ -264,6 +278,8 @@ public class MenuTests
 			Answered(play, () => s = play.Run("wait 2", "look"));
 			Assert.Contains("PlayerRate (0, 400) label \"Rating: +1\\n+[$]1", s);
 			Assert.Contains("WinName (-200, 250) label \"" + User.Name + "\"", s);
+			Assert.Contains("LoseName (200, 250) label \"" + Enemy.Name + "\"", s);
+			Assert.Equal(10 + Battle.Instance.Player.MoneyEarned, User.Money);
 			Assert.Equal(1, User.WeeklyRate);
 			Assert.Equal(User.UID, Tournament.RateWorld[0].Id);
 			Assert.Equal(1, Tournament.RateDaily[0].Score);
@@ -365,7 +381,7 @@ public class MenuTests
 	{
 		var play = new Play();
 		play.Run("send Battle StartSingleGame");
-		Assert.Equal("ASound (0, 0) audio playing effect", Line(play.Run(Swipe(), "look"), "ASound").Trim());
+		Assert.EndsWith("audio playing effect", Line(play.Run(Swipe(), "look"), "ASound").Trim());
 		Assert.Equal(0.3f, ASound.Play("jump"), 3);
 		Assert.Equal(0f, ASound.Play("none"));
 		Assert.Equal(0.3f, ASound.Current.Sounds.Play("coincollect"), 3);

@@ -36,6 +36,16 @@ public class Play
 		return Directory.CreateTempSubdirectory("game").FullName;
 	}
 
+	// A new prefs folder where the tutorial is done, saved as the game saves it.
+	public static string TutorialDone()
+	{
+		PlayerPrefs.Folder = NewFolder();
+		Game.Data.User.Load();
+		Game.Data.User.TutorialComplete = true;
+		Game.Data.User.Save();
+		return PlayerPrefs.Folder;
+	}
+
 	// What the game printed to the console while a ran.
 	public static string Log(Action a)
 	{
