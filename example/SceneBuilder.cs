@@ -135,7 +135,6 @@ public static class SceneBuilder
 		game.SpecialCooldown = Sprite(game.BtnSpec, "SpecialCooldown", "cooldown", 0, 0);
 		var input = Add<BattleInput>(Go("Input", game));
 		input.Ctrl = battle;
-		input.Sens = 0.3f;
 		battle.HandLeft = Hand<TweenPosition>(game, "HandLeft", new Vector3(150, -150), new Vector3(-150, 150));
 		battle.HandRight = Hand<TweenPosition>(game, "HandRight", new Vector3(-150, -150), new Vector3(150, 150));
 		battle.HandTap = Hand<TweenScale>(game, "HandTap", Vector3.one, new Vector3(0.8f, 0.8f, 1));

@@ -244,7 +244,7 @@ public class Battle : MonoBehaviour
         if (_isLose) {
 
             GameTime = -1;
-            if (Player.IsDead || AI.IsDead && UI.CurrentScreen.Name == "GameScreen") {
+            if ((Player.IsDead || AI.IsDead) && UI.CurrentScreen.Name == "GameScreen") {
                 User.Score = Player.Score;
                 Enemy.Score = AI.Score;
 
@@ -276,9 +276,10 @@ public class Battle : MonoBehaviour
         {
             if (el.Object.BoxUpdate())
             {
+                var removed = el;
                 el = el.Next;
-                el.Last.Object.SetActive(false);
-                Line.Remove(el.Last);
+                removed.Object.SetActive(false);
+                Line.Remove(removed);
             }
             else
             {

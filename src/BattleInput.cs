@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class BattleInput : MonoBehaviour
 {
-    public float Sens = 20;
+    public float Sens = 0.3f;
     public Battle Ctrl;
 
     private bool _moved;

@@ -116,7 +116,7 @@ public class Box : MonoBehaviour {
 
 	private void OnShow()
 	{
-		ShowTime = -ShowTime;
+		ShowTime = -1;
 
 		IsDrop = false;
 		_time = 0;

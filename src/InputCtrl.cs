@@ -40,7 +40,7 @@ public class InputCtrl : MonoBehaviour
 
         if (ScreenKey != KeyCode.None && Input.GetKeyDown(ScreenKey))
         {
-            var path = "screen_" + DateTime.Now.ToString("yyyyMMddhhmmss") + ".png";
+            var path = "screen_" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".png";
             Application.CaptureScreenshot(path);
         }
     }

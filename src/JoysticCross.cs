@@ -83,10 +83,8 @@ public class JoysticCross : JoysticAxis
 		Vector3 newPosOnLocal = prevPos;
 		if (plane.Raycast(pressRay, out dist))
 		{
-			newPosOnLocal = pressRay.GetPoint(dist);
+			newPosOnLocal = joystick.InverseTransformPoint(pressRay.GetPoint(dist));
 		}
-		
-		newPosOnLocal = joystick.InverseTransformPoint(newPosOnLocal);
 		
 		// Touches outside Radius are ignored and leave the axes and arrows as they were.
 		if (newPosOnLocal.magnitude > Radius)

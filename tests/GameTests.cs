@@ -427,6 +427,16 @@ public class GameTests
 				reverse = n.Object.IsReverse;
 			}
 		}
+		// A box shown at once grows to full size.
+		var box = Battle.Instance.Pull.GetAndActive().GetComponent<Box>();
+		box.DropTime = 99;
+		box.Show(0);
+		for (var i = 0; i < 10; i++)
+		{
+			p.Run("wait 0");
+			box.BoxUpdate();
+		}
+		Assert.Equal(Vector3.one, box.transform.localScale);
 	}
 
 	[Fact]

@@ -88,6 +88,7 @@ public class RuleTests
 		new ProtectedPrefs { Prefix = "t_", ["a"] = a, ["b"] = b }.Load();
 		Assert.Equal(-123456, a.Value);
 		Assert.Equal(100, b.Value);
+		Assert.Equal(5, new ProtectedParameter(5, 10).Value);
 
 		var bytes = Convert.FromBase64String(PlayerPrefs.GetString("t_a"));
 		bytes[0] = 0xFF;

@@ -132,18 +132,18 @@ namespace ProtectedSystem
 		public ProtectedParameter(int min,int max)
 		{
 			_control = (byte)UnityEngine.Random.Range(0, 255);
-            Value = 0;
             _range = true;
 
 		    _min = min;
 		    _max = max;
+            Value = 0;
 		}
 
         public int Value
         {
             get
             {
-                if (!IsValid)
+                if (IsValid)
                     this._value = this._bValue[0] + (this._bValue[1] << 8) +
                                   (this._bValue[2] << 16) + (this._bValue[3] << 24);
 
