@@ -19,9 +19,9 @@ public class ASound : MonoBehaviour
 	float _nextMusic = 0;
 	int _currentMusic = 0;
 
-	float _volumeMusicST = 0;
-	float _volumeMusicDT = 0;
-	bool _volimePlay = false;
+	float _volumeMusicStartTime = 0;
+	float _volumeMusicDuration = 0;
+	bool _volumePlay = false;
     float _volumeMusicStopTime = 0;
 
 	public void Awake()
@@ -83,11 +83,11 @@ public class ASound : MonoBehaviour
 
 	public static void PlayNextMusic()
 	{
-		int nextMusc = Current._currentMusic + 1;
-		if(nextMusc >= Current.Musics.Length)
-			nextMusc = 0;
+		int nextMusic = Current._currentMusic + 1;
+		if(nextMusic >= Current.Musics.Length)
+			nextMusic = 0;
 
-		PlayMusic(nextMusc,3);
+		PlayMusic(nextMusic,3);
 	}
 
 	public static void PlayMusic(int index,float duration = 0)
@@ -101,9 +101,9 @@ public class ASound : MonoBehaviour
 		Current.MusicSource.clip = Current.Musics[index];
 		Current.MusicSource.Play();
 
-		Current._volimePlay = true;
-		Current._volumeMusicST = Time.time;
-		Current._volumeMusicDT = duration;
+		Current._volumePlay = true;
+		Current._volumeMusicStartTime = Time.time;
+		Current._volumeMusicDuration = duration;
 
         // Example: a 120 s clip with duration 3 gives a stop time 117 s after start.
         Current._volumeMusicStopTime = Time.time + Current.Musics[index].length - duration;
@@ -115,18 +115,18 @@ public class ASound : MonoBehaviour
 
 	public static void StopMusic(float duration = 0)
 	{
-		Current._volumeMusicST = Time.time;
-		Current._volumeMusicDT = duration;
-		Current._volimePlay = false;
+		Current._volumeMusicStartTime = Time.time;
+		Current._volumeMusicDuration = duration;
+		Current._volumePlay = false;
 	}
 
 	public void Update()
 	{
 		// After StopMusic the music ends once its fade time has passed.
-		if (!_volimePlay && MusicSource.isPlaying && Time.time >= _volumeMusicST + _volumeMusicDT)
+		if (!_volumePlay && MusicSource.isPlaying && Time.time >= _volumeMusicStartTime + _volumeMusicDuration)
 			MusicSource.Stop();
 
-		if (_volimePlay && Time.time >= _nextMusic)
+		if (_volumePlay && Time.time >= _nextMusic)
 			PlayNextMusic();
 	}
 }

@@ -44,13 +44,13 @@ public class ATools {
     /// from [7, 13) with 10 always included. A clamped range narrower than count gives null.
     /// </summary>
     public static int[] RandomUniqueArrayForNumber(int number, int count, int max, int min) {
-        int min1 = number - count;
-        if(min1 < min) min1 = min;
+        int rangeMin = number - count;
+        if(rangeMin < min) rangeMin = min;
 
-        int max2 = number + count;
-        if(max2 > max) max2 = max;
+        int rangeMax = number + count;
+        if(rangeMax > max) rangeMax = max;
 
-        return RandomUniqueArray(count, min1, max2, number);
+        return RandomUniqueArray(count, rangeMin, rangeMax, number);
     }
 
     public static GameObject AddChild(GameObject parent)	{

@@ -326,7 +326,7 @@ public class Battle : MonoBehaviour
             return;
         }
 
-        if (Player.ActivatePaper())
+        if (Player.ActivatePepper())
         {
             User.Pepper--;
             User.Save();

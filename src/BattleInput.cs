@@ -65,7 +65,7 @@ public class BattleInput : MonoBehaviour
 
         if (Input.GetKeyDown(KeyCode.Space))
         {
-            Ctrl.Player.ActivatePaper();
+            Ctrl.Player.ActivatePepper();
         }
 
         if (Input.GetKeyDown(KeyCode.I))

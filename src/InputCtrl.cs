@@ -3,7 +3,7 @@ using System;
 
 public class InputCtrl : MonoBehaviour
 {
-    public static InputCtrl Instatnce;
+    public static InputCtrl Instance;
 
     public InputEnum[] Controlls;
 
@@ -18,7 +18,7 @@ public class InputCtrl : MonoBehaviour
 
     public void Awake()
     {
-        Instatnce = this;
+        Instance = this;
     }
 
     public void LateUpdate()
@@ -74,9 +74,9 @@ public class InputCtrl : MonoBehaviour
     /// </summary>
     public static bool IsControll(string key)
     {
-        for (int i = 0; i < Instatnce.Controlls.Length; i++)
+        for (int i = 0; i < Instance.Controlls.Length; i++)
         {
-            if (Instatnce.Controlls[i].Key == key) return Instatnce.Controlls[i].IsActive;
+            if (Instance.Controlls[i].Key == key) return Instance.Controlls[i].IsActive;
         }
         return false;
     }
@@ -86,12 +86,12 @@ public class InputCtrl : MonoBehaviour
     /// </summary>
     public static void Activate(string key)
     {
-        for (int i = 0; i < Instatnce.Controlls.Length; i++)
+        for (int i = 0; i < Instance.Controlls.Length; i++)
         {
-            if (Instatnce.Controlls[i].Key == key)
+            if (Instance.Controlls[i].Key == key)
             {
-                Instatnce.Controlls[i].IsActive = true;
-                Instatnce._needUpdate = true;
+                Instance.Controlls[i].IsActive = true;
+                Instance._needUpdate = true;
                 return;
             }
         }

@@ -20,12 +20,12 @@ public class MecanimEvent : StateMachineBehaviour
 
 	override public void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
 	{
-		var precent = stateInfo.normalizedTime % 1;
+		var percent = stateInfo.normalizedTime % 1;
 
-		if (precent < FramePercent)
+		if (percent < FramePercent)
 			_isComplete = false;
 
-		if (precent >= FramePercent && !_isComplete)
+		if (percent >= FramePercent && !_isComplete)
 		{
 			_isComplete = true;
 

@@ -265,7 +265,7 @@ public class Player : MonoBehaviour
 		SetDirection(direction);
 	}
 
-	public bool ActivatePaper()
+	public bool ActivatePepper()
 	{
 		if (PapperCooldownTime >= Time.time)
 			return false;

@@ -34,7 +34,7 @@ public class Server
 		data.Add("uwrate", Game.Data.User.WeeklyRate);
 		data.Add("friends", MiniJSON.jsonEncode(Game.Data.User.Friends));
 		
-		HttpRequestMaster.Request(url, data, UpdateDate);
+		HttpRequestMaster.Request(url, data, UpdateData);
 	}
 	
 	public static void GetTop()
@@ -48,10 +48,10 @@ public class Server
 		data.Add("uid", Game.Data.User.UID);
 		data.Add("friends", MiniJSON.jsonEncode(Game.Data.User.Friends));
 		
-		HttpRequestMaster.Request(url, data, UpdateDate);
+		HttpRequestMaster.Request(url, data, UpdateData);
 	}
 	
-	private static void UpdateDate(Hashtable data)
+	private static void UpdateData(Hashtable data)
 	{
 		var user = data["user"] as Hashtable;
 		var winner = data["winner"] as Hashtable;

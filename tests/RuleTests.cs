@@ -230,7 +230,7 @@ public class RuleTests
 	const string Tops = "\"rateworld\":[{\"uid\":\"w\",\"uname\":\"QW5u\",\"uscore\":77,\"uavatar\":2},{\"uid\":\"me\",\"uname\":\"eA==\",\"uscore\":12}],\"ratedaily\":[],\"world\":[],\"daily\":[]";
 
 	[Fact]
-	public void ServerUpdateDate_WithUserWinnerAndFriends()
+	public void ServerUpdateData_WithUserWinnerAndFriends()
 	{
 		NewUser();
 		int track = Tournament.UpdateTrack;
@@ -250,7 +250,7 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void ServerUpdateDate_WithoutWinnerMakesOneUp_OwnWinnerIsTheUser()
+	public void ServerUpdateData_WithoutWinnerMakesOneUp_OwnWinnerIsTheUser()
 	{
 		NewUser();
 		GetTop("{\"user\":null,\"winner\":null," + Tops + "}");

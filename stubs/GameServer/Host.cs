@@ -1,4 +1,4 @@
-// Stand-in for the game's leaderboard server: answers the forms of Server.SubmitScore and Server.GetTop with the JSON Server.UpdateDate reads; users live in memory.
+// Stand-in for the game's leaderboard server: answers the forms of Server.SubmitScore and Server.GetTop with the JSON Server.UpdateData reads; users live in memory.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;

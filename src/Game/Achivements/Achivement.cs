@@ -14,7 +14,7 @@ namespace Game.Achivements {
 
         private const string leaderboard_top_single      = "LEADERBOARD_TOP_SINGLE_ID";
         private const string leaderboard_top_pvp         = "LEADERBOARD_TOP_PVP_ID";
-        private const string achievement_arena__hampion  = "ACHIEVEMENT_ARENA_CHAMPION_ID";
+        private const string achievement_arena_champion  = "ACHIEVEMENT_ARENA_CHAMPION_ID";
         private const string achievement_tough           = "ACHIEVEMENT_TOUGH_ID";
         private const string achievement_unbeatable      = "ACHIEVEMENT_UNBEATABLE_ID";
         private const string achievement_professional    = "ACHIEVEMENT_PROFESSIONAL_ID";
@@ -34,7 +34,7 @@ namespace Game.Achivements {
         }
 
         public static void SendTop() {
-            Social.ReportProgress(achievement_arena__hampion, 100, null);
+            Social.ReportProgress(achievement_arena_champion, 100, null);
         }
 
         public static void SendLose() {

@@ -62,7 +62,7 @@ namespace Assets.Scripts.AI
                     && UnityEngine.Random.value < AiSetting.PepperChance
                     )
                 {
-                    Character.ActivatePaper();
+                    Character.ActivatePepper();
                 }
                 
                 // move

@@ -14,7 +14,7 @@ namespace Assets.Scripts.UI
 public static class FoodService
 {
 	public const string leaderboard_top_pvp = "LEADERBOARD_TOP_PVP_ID";
-	public const string achievement_arena__hampion = "ACHIEVEMENT_ARENA_CHAMPION_ID";
+	public const string achievement_arena_champion = "ACHIEVEMENT_ARENA_CHAMPION_ID";
 	public const string achievement_tough = "ACHIEVEMENT_TOUGH_ID";
 	public const string leaderboard_top_single = "LEADERBOARD_TOP_SINGLE_ID";
 	public const string achievement_unbeatable = "ACHIEVEMENT_UNBEATABLE_ID";
