@@ -74,9 +74,9 @@ public class AUIGrid : MonoBehaviour
 			// Centring overrides AnchorRight.
 			AnchorRight = false;
 			if(arrangement == Arrangement.Horizontal)
-				cx =  -(cnt / (float)(2)) * cellWidth + (cellWidth/2);
+				cx =  -(cnt / 2f) * cellWidth + (cellWidth/2);
 			else
-				cx =  (cnt / (float)(2)) * cellHeight - (cellHeight / 2);
+				cx =  (cnt / 2f) * cellHeight - (cellHeight / 2);
 		}
 		
 		if(AnchorRight)
@@ -135,7 +135,7 @@ public class AUIGrid : MonoBehaviour
 				
 				t.localPosition = (arrangement == Arrangement.Horizontal) ?	
 					new Vector3(cellWidth * x + cx, -cellHeight * y + cy, z) :
-						new Vector3(cellWidth * y + cy, -cellHeight * x + cx, z);;
+						new Vector3(cellWidth * y + cy, -cellHeight * x + cx, z);
 				
 				if (++x >= maxPerLine && maxPerLine > 0)
 				{

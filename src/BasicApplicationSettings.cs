@@ -12,8 +12,7 @@ public class BasicApplicationSettings : MonoBehaviour {
         // ignores targetFrameRate.
         if(TargetFrameRate != 0)
             Application.targetFrameRate = TargetFrameRate;
-        // -1 is SleepTimeout.NeverSleep.
         if(NoSleep)
-            Screen.sleepTimeout = -1;
+            Screen.sleepTimeout = SleepTimeout.NeverSleep;
     }
 }

@@ -343,7 +343,6 @@ public class Battle : MonoBehaviour
         var c = 0;
 
         var el = current.Next;
-        el = current.Next;
 
         for (; el != null; el = el.Next)
         {
@@ -458,7 +457,7 @@ public class Battle : MonoBehaviour
         {
             _nextEye = Time.time + 5;
             Eye.localPosition = Player.RootTransform.localPosition;
-            Debug.Log(string.Format("Eye position moved!"));
+            Debug.Log("Eye position moved!");
         }
 
     }
@@ -627,7 +626,7 @@ public class Battle : MonoBehaviour
             Line.End.Object.SetSprite(MoveBox[_lastMoveBoxIndex]);
 
 
-            Line.End.Object.IsReverse = !(_lastMoveBoxIndex == 0);
+            Line.End.Object.IsReverse = _lastMoveBoxIndex != 0;
 
             var cnt = Random.Range(LineMin, LineMax);
 
@@ -708,7 +707,7 @@ public class Battle : MonoBehaviour
                 }
 
                 Line.End.Object.IsMove = true;
-                Line.End.Object.IsReverse = !(_lastMoveBoxIndex == 0);
+                Line.End.Object.IsReverse = _lastMoveBoxIndex != 0;
                 Line.End.Object.SetSprite(MoveBox[_lastMoveBoxIndex], depth);
 
                 if (firstLine)

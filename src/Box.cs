@@ -77,14 +77,14 @@ public class Box : MonoBehaviour {
 		_transform = transform;
 	}
 
-	public void SetSprite(string sn)
+	public void SetSprite(string spriteName)
 	{
-		Sprite.spriteName = sn;
+		Sprite.spriteName = spriteName;
 	}
 
-	public void SetSprite(string sn, int depth)
+	public void SetSprite(string spriteName, int depth)
 	{
-		Sprite.spriteName = sn;
+		Sprite.spriteName = spriteName;
 		Sprite.depth = depth;
 
 		// Overlays draw above the tile: puddles one layer up, pepper and money two.

@@ -57,21 +57,21 @@ public class JoysticCross : JoysticAxis
 	{
 		CalcPositionCenter();
 	}
-	bool p = false;
+	bool isPressed = false;
 	public void Update()
 	{
 		// Mouse button 0 is polled directly here as well as through OnPress, and the pad is
 		// tracked while it is held.
 		if(Input.GetMouseButtonDown(0)){
 			OnPress(true);
-			p = true;
+			isPressed = true;
 		}
 		
 		if(Input.GetMouseButtonUp(0)){
 			OnPress(false);
-			p = false;
+			isPressed = false;
 		}
-		if(p){
+		if(isPressed){
 			CalcPositionCenter();
 		}
 	}

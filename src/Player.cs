@@ -10,7 +10,6 @@ public class Player : MonoBehaviour
 
 
 	public GameObject[] Bodies;
-	//
 	public Transform Transform;
 	public Animator Anim;
 	public UIPanel Root;
@@ -163,8 +162,8 @@ public class Player : MonoBehaviour
 
     public void SetDirection(Vector3 from, Vector3 to)
     {
-        var moveX = to.x - from.x > 0 ? true : false;
-        var moveY = to.y - from.y > 0 ? true : false;
+        var moveX = to.x - from.x > 0;
+        var moveY = to.y - from.y > 0;
         var direction = LineDirection.None;
         if (moveX && moveY) direction = LineDirection.TopRight;
         if (moveX && !moveY) direction = LineDirection.BottomRight;
@@ -196,7 +195,7 @@ public class Player : MonoBehaviour
     public void SetFalling()
 	{
 		Anim.SetTrigger("Falling");
-		if (_lastDirection == LineDirection.TopLeft || (int)_lastDirection == 0)
+		if (_lastDirection == LineDirection.TopLeft || _lastDirection == LineDirection.TopRight)
 			Root.depth = 0;
 		ASound.Play("wrong");
 	}
@@ -533,7 +532,7 @@ public class Player : MonoBehaviour
 		{
 			Time.timeScale = 0;
 			TweenPosition hand;
-			if ((int)LastDirection == 0 || LastDirection == LineDirection.BottomLeft)
+			if (LastDirection == LineDirection.TopRight || LastDirection == LineDirection.BottomLeft)
 			{
 				hand = Battle.Instance.HandRight;
 			}

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): Debug, Application, Screen, settings, Camera, Renderer, Collider, ParticleSystem, Social, attributes, enums.
+// Stand-in for the Unity engine (UnityEngine): Debug, Application, Screen, SleepTimeout, settings, Camera, Renderer, Collider, ParticleSystem, Social, attributes, enums.
 using System;
 using System.Globalization;
 using System.Runtime.InteropServices;
@@ -74,6 +74,11 @@ namespace UnityEngine
 		public static int width { get { return 720; } }
 		public static int height { get { return 1280; } }
 		public static int sleepTimeout = -2;
+	}
+
+	public static class SleepTimeout
+	{
+		public const int NeverSleep = -1;
 	}
 
 	public static class QualitySettings

@@ -1,5 +1,4 @@
 using UnityEngine;
-using System;
 
 namespace Assets.Scripts.AI
 {
@@ -17,8 +16,8 @@ namespace Assets.Scripts.AI
         /// <summary>
         /// Tiles between the two players; positive means this character is ahead.
         /// </summary>
-        private Int32 Dist { get { return Character.current.Object.Index - Enemy.current.Object.Index; } }
-        private Boolean IsError { get { return Character.Score > AiSetting.ErrorImunity && errorChance > UnityEngine.Random.value && Mathf.Abs(Dist) <= AiSetting.ErrorDistance; } }
+        private int Dist { get { return Character.current.Object.Index - Enemy.current.Object.Index; } }
+        private bool IsError { get { return Character.Score > AiSetting.ErrorImunity && errorChance > UnityEngine.Random.value && Mathf.Abs(Dist) <= AiSetting.ErrorDistance; } }
 
         void Awake()
         {
@@ -66,17 +65,17 @@ namespace Assets.Scripts.AI
                 }
                 
                 // move
-                var b = Character.current.Next;
+                var next = Character.current.Next;
                 
                 if (IsError)
                 {
                     // Mirrors the next tile around the current one, so the deliberate slip steps
                     // backwards.
-                    Character.Move(Character.current.Object.transform.localPosition + Character.current.Object.transform.localPosition - b.Object.transform.localPosition);
+                    Character.Move(Character.current.Object.transform.localPosition + Character.current.Object.transform.localPosition - next.Object.transform.localPosition);
                 }
                 else
                 {
-                    Character.Move(b.Object.transform.localPosition);
+                    Character.Move(next.Object.transform.localPosition);
                 }
 
                 // move dirt
@@ -84,7 +83,7 @@ namespace Assets.Scripts.AI
             }
             
             // Compares references so the checks below run once per tile change.
-            if ((object)_lastBox != (object)Character.current)
+            if (_lastBox != Character.current)
             {
                 _lastBox = Character.current;
                 if (_lastBox == null) return;
