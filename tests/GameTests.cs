@@ -4,7 +4,7 @@ using Game.Data;
 using UnityEngine;
 using Xunit;
 
-// Jobs 1-10 played through the start's commands, then the rules of the battle they rest on.
+// Games played through the start's commands, then the rules of the battle they rest on.
 public class GameTests
 {
 	static readonly string[] Dirs = { "tr", "tl", "br", "bl" };

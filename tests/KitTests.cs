@@ -20,7 +20,7 @@ public class KitTests
 	}
 
 	[Fact]
-	public void Job21_InputKit_KeyButtonAndJoysticksDriveTheControls()
+	public void InputKit_KeyButtonAndJoysticksDriveTheControls()
 	{
 		RuleKit.Fresh();
 		JoysticAxis.AxisX = JoysticAxis.AxisY = 0;
@@ -69,7 +69,7 @@ public class KitTests
 	}
 
 	[Fact]
-	public void Job22_UIKit_LaysOutShowsFollowsAndApplies()
+	public void UIKit_LaysOutShowsFollowsAndApplies()
 	{
 		RuleKit.Fresh();
 		Game.Data.User.Money = 5;
@@ -143,7 +143,7 @@ public class KitTests
 	}
 
 	[Fact]
-	public void Job23_Effects_RotateMoveDestroyAndSendEvents()
+	public void Effects_RotateMoveDestroyAndSendEvents()
 	{
 		RuleKit.Fresh();
 		SceneRunner.Loading = true;
@@ -197,7 +197,7 @@ public class KitTests
 	}
 
 	[Fact]
-	public void Job24_ResolutionSwitch_PicksTheScreenSizeAndLoadsItsAtlasAndTextures()
+	public void ResolutionSwitch_PicksTheScreenSizeAndLoadsItsAtlasAndTextures()
 	{
 		RuleKit.Fresh();
 		var hd = SceneRunner.Prefab(Go("hd atlas").AddComponent<UIAtlas>());
@@ -225,7 +225,7 @@ public class KitTests
 	}
 
 	[Fact]
-	public void Job25_Utilities_LogToolsIdsExtensionsSingletonAndPools()
+	public void Utilities_LogToolsIdsExtensionsSingletonAndPools()
 	{
 		RuleKit.Fresh();
 		Assert.Equal("a 1\n1, b\n", Play.Log(() => { ADebug.Log("a {0}", 1); ADebug.LogParams(1, "b"); }).Replace("\r", ""));

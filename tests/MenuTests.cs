@@ -10,7 +10,7 @@ using Game.Quests;
 using UnityEngine;
 using Xunit;
 
-// Jobs 11-20 (menus, server, saved data, decor, sound, message box) played through the start's commands.
+// Menus, server, saved data, decor, sound and the message box played through the start's commands.
 public class MenuTests
 {
 	// A prefs folder holding the given saved values (key, value pairs).
@@ -82,7 +82,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job11_QuestOpensByCountdownOrVideo()
+	public void QuestOpensByCountdownOrVideo()
 	{
 		var play = new Play();
 		var s = play.Run("send QuestWindow Show", "look");
@@ -122,7 +122,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job12_SettingsMuteSoundAndSwitchLanguage()
+	public void SettingsMuteSoundAndSwitchLanguage()
 	{
 		var play = new Play();
 		var s = play.Run("send GameSettings Show", "toggle Music off", "toggle Rus on", "look");
@@ -166,7 +166,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job13_TopScreenPagesOwnPlaceAndBack()
+	public void TopScreenPagesOwnPlaceAndBack()
 	{
 		var play = new Play();
 		Tournament.ScoreDaily = new[] { new TournamentUser { Name = "Ann", Score = 5, Avatar = "Chili" } };
@@ -219,7 +219,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job14_ServerSyncTakesTopAndSubmitsScore()
+	public void ServerSyncTakesTopAndSubmitsScore()
 	{
 		string url;
 		var host = Server(out url);
@@ -294,7 +294,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job15_AchievementCheckedAfterGameWithCountersKept()
+	public void AchievementCheckedAfterGameWithCountersKept()
 	{
 		var play = new Play(null, Saved("ach_GamesNotSpecial", 20, "ach_GamesContract", 3));
 		var log = Play.Log(() =>
@@ -308,7 +308,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job16_BackKeyClosesWindowThenScreenThenQuits()
+	public void BackKeyClosesWindowThenScreenThenQuits()
 	{
 		var play = new Play();
 		var s = play.Run("send GameSettings Show", "send QuestWindow Show", "key Escape", "look");
@@ -322,7 +322,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job17_SavedDataSurvivesRestartAndEditsAreNoticed()
+	public void SavedDataSurvivesRestartAndEditsAreNoticed()
 	{
 		var play = new Play();
 		var folder = PlayerPrefs.Folder;
@@ -358,7 +358,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job18_DecorDriftsAndWrapsAsTheViewMoves()
+	public void DecorDriftsAndWrapsAsTheViewMoves()
 	{
 		var play = new Play();
 		User.TutorialComplete = true;
@@ -377,7 +377,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job19_SoundPlaysEffectsAndMusic()
+	public void SoundPlaysEffectsAndMusic()
 	{
 		var play = new Play();
 		play.Run("send Battle StartSingleGame");
@@ -397,7 +397,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job20_MessageBoxShowsCaptionBodyIconButtonsAndCallsBack()
+	public void MessageBoxShowsCaptionBodyIconButtonsAndCallsBack()
 	{
 		var play = new Play();
 		var calls = "";
